@@ -41,7 +41,7 @@ public static class Host
                 Input.leftButton = false;
                 Engine.Frame();
             }
-            else if (words[0] == "press" && words.Length > 1 && buttons.TryGetValue(words[1], out var click))
+            else if (words[0] == "press" && words.Length > 1 && GameObject.Find(words[1]) != null && buttons.TryGetValue(words[1], out var click))
             {
                 click();
                 Engine.Frame();
