@@ -36,10 +36,7 @@ public static class Host
             if (words[0] == "click")
             {
                 Input.mousePosition = new Vector3(words.Length > 1 ? float.Parse(words[1]) : 0, 0, 0);
-                Input.leftButton = true;
-                Engine.Frame();
-                Input.leftButton = false;
-                Engine.Frame();
+                Click();
             }
             else if (words[0] == "press" && words.Length > 1 && GameObject.Find(words[1]) != null && buttons.TryGetValue(words[1], out var click))
             {
@@ -57,6 +54,14 @@ public static class Host
         }
     }
 
+    static void Click()
+    {
+        Input.leftButton = true;
+        Engine.Frame();
+        Input.leftButton = false;
+        Engine.Frame();
+    }
+
     static void Print(TextWriter output)
     {
         output.WriteLine("[" + Engine.scene + "]");
@@ -71,7 +76,7 @@ public static class Host
         }
     }
 
-    // The scene builders, as the scene files would set the objects; a prefab is made before any scene loads.
+    // The scene builders; a prefab is made before any scene loads.
     static void Register()
     {
         Engine.scenes["Title"] = () =>
@@ -141,10 +146,7 @@ public static class Host
             Button("Rotate", () =>
             {
                 GameObject.Find("Rotate").GetComponent<RotateButton>().OnPointerDown(null);
-                Input.leftButton = true;
-                Engine.Frame();
-                Input.leftButton = false;
-                Engine.Frame();
+                Click();
                 generator.RotateAnimal();
             }).AddComponent<RotateButton>();
             Button("Retry", generator.Retry);

@@ -358,7 +358,7 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        // Takes effect at the start of the next frame, through the builder registered in Engine.scenes.
+        // Takes effect at the start of the next frame.
         public static void LoadScene(string name) => Engine.pending = name;
     }
 }
