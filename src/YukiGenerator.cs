@@ -63,6 +63,11 @@ public class YukiGenerator : MonoBehaviour
 
         CheckHeight();
 
+        // A rotate press ends with its release, wherever it lands.
+        if (!Input.GetMouseButton(0) && !Input.GetMouseButtonUp(0))
+        {
+            RotateButton.onButtonDown = false;
+        }
         // No spawning or input until every piece has settled.
         if (CheckMove(Yuki.isMoves))
         {
@@ -77,13 +82,15 @@ public class YukiGenerator : MonoBehaviour
         else
         {
             Vector2 pos = new Vector2(mainCamera.ScreenToWorldPoint(Input.mousePosition).x, pivotHeight);
+            // Until the next spawn, geneAnimal is the dropped piece.
+            bool held = geneAnimal.GetComponent<Rigidbody2D>().isKinematic;
 
             // 左クリックをしたら出力する
             if (Input.GetMouseButtonUp(0))
             {
 
                 // A release that ends a rotate-button press only clears the flag.
-                if (!RotateButton.onButtonDown)
+                if (!RotateButton.onButtonDown && held)
                 {
                     geneAnimal.transform.position = pos;
                     geneAnimal.GetComponent<Rigidbody2D>().isKinematic = false;
@@ -94,7 +101,7 @@ public class YukiGenerator : MonoBehaviour
             }
             else
             {
-                if (Input.GetMouseButton(0))
+                if (Input.GetMouseButton(0) && held)
                 {
                     geneAnimal.transform.position = pos;
                 }
@@ -139,7 +146,7 @@ public class YukiGenerator : MonoBehaviour
 
     public void RotateAnimal()
     {
-        if (!isFall)
+        if (!isFall && geneAnimal.GetComponent<Rigidbody2D>().isKinematic)
         {
             geneAnimal.transform.Rotate(0.0f, 0.0f, -30);
         }

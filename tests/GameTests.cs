@@ -93,7 +93,8 @@ public class GameTests
     [Fact]
     public void ViewRisesWhileAStackOfThreeTouchesTheCamera()
     {
-        Play("MainU", "click", "wait 60", "click", "wait 60", "click", "wait 60", "wait 60");
+        Play("MainU", "click", "wait 60", "click", "wait 60", "click", "wait 20", "click 2", "wait 100");
+        Assert.Equal(4, Pieces().Length);
         float rise = GameObject.Find("Main Camera").transform.position.y;
         Assert.Equal(0.9f, rise, 3);
         Assert.Equal(6.9f, GameObject.Find("taiyou").transform.position.y, 3);
