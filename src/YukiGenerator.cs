@@ -112,7 +112,7 @@ public class YukiGenerator : MonoBehaviour
     {
         while (!isGameOver)
         {
-            yield return new WaitUntil(() => isFall == true);
+            yield return new WaitUntil(() => isFall);
             // Gives the dropped piece time to start moving, so CheckMove holds the next spawn
             // until it settles.
             yield return new WaitForSeconds(0.1f);
