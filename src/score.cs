@@ -12,7 +12,7 @@ public class score : MonoBehaviour
 
     private string topScore;
     private string txtScore;
-    private GameObject sr;
+    private GameObject img;
     private void Start()
     {
         txtScore = YukiGenerator.getScore();
@@ -25,11 +25,11 @@ public class score : MonoBehaviour
         }
         float size = float.Parse(txtScore);
         float topsize = float.Parse(topScore);
-        sr = GameObject.Find(ImgName);
+        img = GameObject.Find(ImgName);
         // Below OkScore the image is hidden by scaling it to zero.
         if(size < OkScore)
         {
-            sr.transform.localScale = new Vector3(0, 0, 0);
+            img.transform.localScale = new Vector3(0, 0, 0);
         }
         // Only a strictly higher height replaces the best; a tie keeps the old one.
         if (size > topsize)

@@ -10,7 +10,7 @@ public class scoreU : MonoBehaviour
     public Text RenewText;
     string topScore;
     string txtScore;
-    GameObject sr;
+    GameObject img;
 
     void Start()
     {
@@ -27,12 +27,12 @@ public class scoreU : MonoBehaviour
         float yourScore = float.Parse(txtScore);
         float topRecord = float.Parse(topScore);
 
-        sr = GameObject.Find("ganbaU");
+        img = GameObject.Find("ganbaU");
 
         if (yourScore < 3) //3ｍ未満ならガールフレンドが応援してくれない
         {
             // Scaling to zero hides the figure while the object stays active.
-            sr.transform.localScale = new Vector3(0, 0, 0);
+            img.transform.localScale = new Vector3(0, 0, 0);
         }
 
         if (yourScore > topRecord)
